@@ -1,0 +1,81 @@
+using License;
+using System.Net.Sockets;
+using System.IO;
+using UserPC;
+
+namespace Client
+{
+	/// <summary>
+	/// Klient do zwolnienia kodu licencyjnego.
+	/// </summary>
+	public class ClientReturn : Client
+	{
+		/// <summary>
+		/// Inicjalizuje nowe wystąpienie klasy <see cref="Client.ClientReturn">ClientReturn</see>.
+		/// </summary>
+		public ClientReturn ()
+		{
+		}
+
+		/// <summary>
+		/// Uruchamia dany klient.
+		/// </summary>
+		/// <param name="cr">Żądanie odczytania informacji o kodzie licencyjnym z serwera.</param>
+		public ReturnResponse Run(CheckRequest cr){
+			ClientCheck cc = new ClientCheck ();
+			CheckResponse chr = cc.Run (cr);
+			if (chr.es != null) {
+				ReturnResponse lr = new ReturnResponse();
+				lr.es=chr.es;
+				return lr;
+			}
+			
+			if (chr._state == DBStates.ACTIVE || chr._state == DBStates.UPDATED) {
+				try {
+					connect ();
+					ReturnRequest ar = new ReturnRequest (cr.code.ToString (), cr.PC);
+					ReturnResponse res =returnTheCode(ar);
+					return res;
+				} catch (SocketException e){
+					if (e.ErrorCode == 10061) {
+						throw (new ConectionError ());
+					}
+				} catch (ActivationError ea) {
+					throw ea;
+				}
+				return new ReturnResponse();
+			} else {
+				ReturnResponse ar = new ReturnResponse ();
+				ar.es = new ReturnNotActiveCode ();
+				return ar;
+			}
+		}
+
+		/// <summary>
+		/// Wysyła żądanie zwolnienia kodu licencyjnego.
+		/// </summary>
+		/// <param name="rr">
+		/// Żądanie zwolnienia kodu licencyjnego.
+		/// </param>
+		private ReturnResponse returnTheCode(ReturnRequest rr){
+			BinaryWriter writter = new BinaryWriter (_connection.GetStream ());
+			
+			writter.Write(rr.ToString());
+			
+			try{
+				BinaryReader reader = new BinaryReader (_connection.GetStream ());
+				string s = reader.ReadString();
+				OperationResponse res = OperationResponseFactory.Create(s);
+				if(res is ReturnResponse )
+					return (ReturnResponse )res; 
+				else {
+					ReturnResponse rr2 = new ReturnResponse();
+					rr2.es=new DBOperationError();
+					return rr2;
+				}
+			} catch (System.IO.IOException){
+				throw new ConnectionHaveBeenBroken();
+			} 
+		}
+	}
+}
