@@ -33,22 +33,22 @@ namespace Client
 				return r;
 			}
 			
-			if (chr._state == DBStates.ACTIVE) {
+			if (chr._state == DBStates.Activated) {
 				r.es=new CodeHaveBeedActivatedBefore();
 				return r;
 			}
 			
-			if (chr._state == DBStates.EXPIRED) {
+			if (chr._state == DBStates.Expired) {
 				r.es=new LicenseExpiredError();
 				return r;
 			}
 			
-			if (chr._state == DBStates.UPDATED) {
+			if (chr._state == DBStates.Updated) {
 				r.es=new CodeHasBeedUpdated();
 				return r;
 			}	
 			
-			if (chr._state == DBStates.WAITING_FOR_ACTIVATION) {
+			if (chr._state == DBStates.Free) {
 				CodeExploded ce = new CodeExploded(cr.code.ToString());
 				TimeLicComponent secondPart = ce.GetTime();
 				if(secondPart is TimeBoxedLic)
@@ -86,7 +86,7 @@ namespace Client
 				} 
 				return r;
 			}
-			if (chr._state == DBStates.ON_HOLD) {
+			if (chr._state == DBStates.Locked) {
 				r.es=new CodeHasBeedLocked();
 				return r;
 			}

@@ -30,7 +30,7 @@ namespace Client
 				return lr;
 			}
 			
-			if (chr._state == DBStates.ACTIVE || chr._state == DBStates.UPDATED) {
+			if (chr._state == DBStates.Activated || chr._state == DBStates.Updated) {
 				try {
 					connect ();
 					ReturnRequest ar = new ReturnRequest (cr.code.ToString (), cr.PC);

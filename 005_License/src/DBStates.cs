@@ -10,7 +10,8 @@ namespace License {
         Free,
         Activated,
         Updated,
-        Locked
+        Locked,
+        Expired
     }
 
 }

@@ -101,6 +101,7 @@ namespace License {
             if (txt.Equals(DBStates.Activated.ToString())) return DBStates.Activated;
             if (txt.Equals(DBStates.Locked.ToString())) return DBStates.Locked;
             if (txt.Equals(DBStates.Updated.ToString())) return DBStates.Updated;
+            if (txt.Equals(DBStates.Expired.ToString())) return DBStates.Expired;
             return DBStates.Unknown;
         }
     }
