@@ -36,8 +36,11 @@ namespace Tests
             CheckResponse check = new CheckResponse { _state = DBStates.Activated };
             Assert.Equal("Check;State:Activated", check.ToString());
             Assert.Equal(DBStates.Activated, Assert.IsType<CheckResponse>(OperationResponseFactory.Create(check.ToString()))._state);
-
             DateTime date = new DateTime(2026, 1, 2, 13, 4, 5);
+            check._firstActivation = date;
+            Assert.Equal("Check;State:Activated;AD:2026-01-02 13:04:05", check.ToString());
+            Assert.Equal(date, ((CheckResponse)OperationResponseFactory.Create(check.ToString()))._firstActivation);
+
             ActivationResponse activation = new ActivationResponse { FirstActivation = date };
             Assert.Equal("Activate;Date:2026-01-02 13:04:05;", activation.ToString());
             Assert.Equal(date, Assert.IsType<ActivationResponse>(OperationResponseFactory.Create(activation.ToString())).FirstActivation);

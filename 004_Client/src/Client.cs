@@ -1,3 +1,4 @@
+using System;
 using System.Net.Sockets;
 
 namespace Client
@@ -10,6 +11,8 @@ namespace Client
 
 		protected Client ()
 		{
+			if(_cfg==null && Environment.GetEnvironmentVariable("LICENSE_TEST_SERVER")!=null)
+				_cfg=new TestServer();
 			if(_cfg==null)
 				_cfg=new SzansaServer();
 			

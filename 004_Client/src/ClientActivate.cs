@@ -54,7 +54,7 @@ namespace Client
 				if(secondPart is TimeBoxedLic)
 				{
 					TimeBoxedLic cast = secondPart as TimeBoxedLic;
-					if(DateTime.Now<(chr._firstActivation+cast.getLicensePeriod()))
+					if(chr._firstActivation+cast.getLicensePeriod()<DateTime.Now)
 					{
 						r.es=new LicenseExpiredError();
 						return r;

@@ -52,6 +52,10 @@ namespace License {
                 state = stateparts[1];
                 _checkResponse = new CheckResponse();
                 _checkResponse._state = encodeState(state);
+                // The activation date, when sent, is the third section: "AD:" and a timestamp.
+                if (content.Length > 2 && content[2].StartsWith(CheckResponse.ActivationDate() + ':')) {
+                    _checkResponse._firstActivation = new TimeStamp(content[2].Substring(CheckResponse.ActivationDate().Length + 1)).AsDate();
+                }
                 return _checkResponse;
             }
             if (fields[0].Equals(ActivationResponse.Hash())) {
