@@ -34,8 +34,22 @@ namespace WinNotifications
             _nCFG = new ConfigNotificator();
             // Config notices are stored here, before the form loads.
             _nCFG.Run();
+            // The notice icon's menu; its handlers read the notice's ID from the menu's Tag.
+            _menu.InitAgentItems();
+            _ico.ContextMenuStrip = _menu;
             _nIco = new IcoNotificator(ref _ico, ref _menu);
             initLabels();
+            FormClosing += OnClosing;
+        }
+
+        /// <summary>
+        /// Under Mono a NotifyIcon disposed while visible can show itself again and then hang the
+        /// exit in its finalizer, so the icons are hidden first.
+        /// </summary>
+        private void OnClosing(object sender, FormClosingEventArgs e)
+        {
+            mainIco.Visible = false;
+            _ico.Visible = false;
         }
 
         private void initLabels()
@@ -60,6 +74,12 @@ namespace WinNotifications
 
         private void OnLoad(object sender, EventArgs e)
         {
+            // Mono raises Load again whenever ShowInTaskbar recreates the handle; the notices are
+            // loaded once.
+            if (_notifications != null)
+            {
+                return;
+            }
             // The grid is filled first and the balloon cycle is started after it, over the same
             // collection.
             _notifications = new NotificationsToDisplay();
@@ -138,6 +158,11 @@ namespace WinNotifications
         private void timerOnTick(object sender, EventArgs e)
         {
             if(_iterator == null)
+            {
+                return;
+            }
+            // A pinned notice keeps its icon, and the cycle waits until it is released.
+            if (_menu.IsPinned())
             {
                 return;
             }

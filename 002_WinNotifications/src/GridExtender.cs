@@ -27,7 +27,7 @@ namespace WinNotifications
             l.Width = COLUMN_LINK_WIDTH;
             grid.Columns.Add(l);
             // Gives the content column whatever width is left after the other columns.
-            grid.Columns[j].Width = grid.Width - grid.Columns[i].Width - grid.Columns[j].Width - grid.Columns.Count;
+            grid.Columns[j].Width = grid.Width - grid.Columns[i].Width - l.Width - grid.Columns.Count;
         }
 
         public static void Insert(this DataGridView grid, Notification note)

@@ -67,7 +67,8 @@ namespace WinNotifications
                     }
                 default: { break; }
             }
-            return Assembly.Load("");
+            // Any other name, such as a satellite resource assembly, is not served here.
+            return null;
         }
 
         /// <summary>

@@ -32,9 +32,12 @@ namespace WinNotifications
             menu.Items.Add(i);
         }
 
+        private static string PIN_NAME = "iPin";
+
         private static void PinThis(this ContextMenuStrip menu)
         {
             ToolStripItem i = new ToolStripMenuItem();
+            i.Name = PIN_NAME;
             i.Text = Txt.Get("IDS_PinNotification");
             i.Click += onClickPin;
             menu.Items.Add(i);
@@ -54,10 +57,27 @@ namespace WinNotifications
             ExcludedNotifications.Add(note);
         }
 
+        /// <summary>
+        /// Does what the main menu's Disable does: stores the disabled state, then exits.
+        /// </summary>
         private static void onClickDisableAll(Object Sender, EventArgs e)
-        { }
+        {
+            DisableNotifications.State = DisableNotifications.States.Disabled;
+            Application.Exit();
+        }
 
+        /// <summary>
+        /// Pins the notice shown, or releases it when it is pinned already.
+        /// </summary>
         private static void onClickPin(Object Sender, EventArgs e)
-        { }
+        {
+            ToolStripMenuItem item = (ToolStripMenuItem)Sender;
+            item.Checked = !item.Checked;
+        }
+
+        public static bool IsPinned(this ContextMenuStrip menu)
+        {
+            return ((ToolStripMenuItem)menu.Items[PIN_NAME]).Checked;
+        }
     }
 }
