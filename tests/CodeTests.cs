@@ -26,6 +26,14 @@ namespace Tests
         }
 
         [Fact]
+        public void ReadsTheLightModuleOfATrafficCode()
+        {
+            Apka app = new CodeExploded(Codes.Make("0B0B", "1ABC", "CD20LT")).GetApp();
+            Assert.IsType<ZWTraffic>(app.GetApp());
+            Assert.IsType<ZWTrafficLT>(app.GetModule());
+        }
+
+        [Fact]
         public void ReadsATimeBoxedCodeWithoutModule()
         {
             CodeExploded code = new CodeExploded(Codes.ThirtyDays);

@@ -473,7 +473,7 @@ namespace License
         public virtual string GetHash( ) { return ""; }
     }
 
-    public class ZWTrafficLT : AppComponent
+    public class ZWTrafficLT : ModuleComponent
     {
         public override string ToString()
         {
