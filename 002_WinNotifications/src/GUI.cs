@@ -213,6 +213,7 @@ namespace WinNotifications
         {
             Settings_dlg dlg = new Settings_dlg();
             dlg.ShowDialog();
+            dlg.Dispose();
         }
     }
 }

@@ -22,6 +22,7 @@ namespace UserPC
 
                 // A value that is not a string makes this cast throw.
                 string Value = (string)parameterKey.GetValue(val);
+                parameterKey.Close();
                 return Value;
         }
 
