@@ -60,7 +60,7 @@ namespace License {
                 _log.Print("Outdbl: " + Outdbl.ToString());
                 _log.Print("dec: " + dec.ToString());
                 _log.Print("recalc: " + recalc.ToString());
-                _log.Print("OutVal: " + OutVal.ToString());
+                _log.Print("OutVal: " + OutVal);
             }
 
             return OutVal;

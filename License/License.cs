@@ -162,12 +162,7 @@ namespace License
     {
         public static Apka GetApp(this Code code)
         {
-            Apka  app;
-            CodeExploded x = new CodeExploded( code );
-
-            app = x.GetApp();
-
-            return app;
+            return new CodeExploded( code ).GetApp();
         }
     }
     public class Code
@@ -253,7 +248,7 @@ namespace License
         {
             _elems = new List<AppComponent>();
 
-            string[] hashes = _code.Split(SEPARATOR.ToCharArray()); ;
+            string[] hashes = _code.Split(SEPARATOR.ToCharArray());
             if (hashes.Length == 0)
             {
                 return;
@@ -413,7 +408,7 @@ namespace License
             if( hash.Equals( new ZWTextileImport().GetHash()))
                return new ZWTextileImport();
 
-            return new FixedValueAppComponent( hash ); ;
+            return new FixedValueAppComponent( hash );
         }
 
         #endregion
@@ -466,7 +461,7 @@ namespace License
         }
     }
 
-    #region ApkaXComponentsX - hash components
+    #region Apka components - hash components
 
     public abstract class AppComponent
     {
@@ -813,8 +808,7 @@ namespace License
 
         public override string ToString()
         {
-            DateTime x = this.ExpirationDate();
-            return x.ToString("dd-MM-yyyy");
+            return ExpirationDate().ToString("dd-MM-yyyy");
         }
 
         public DateTime ExpirationDate()
@@ -945,11 +939,9 @@ namespace License
         }
         public override string ToString()
         {
-            string x =
+            return
                Hash() + RESPSEPARATOR +
                     DateLabel() + VALSEPARATOR + new TimeStamp(_firstActivation).ToString() + RESPSEPARATOR;
-
-            return x;
         } 
 
         public static string Hash()
@@ -1161,8 +1153,7 @@ namespace License
     {
         public static void SaveAsXML(this OperationResponse response,  OperationRequest request, string path )
         {
-            OperationResponseToXML X = new OperationResponseToXML( response, request, path );
-            X.SaveAsXML();
+            new OperationResponseToXML( response, request, path ).SaveAsXML();
         }
     }
     #endregion
@@ -1378,8 +1369,7 @@ namespace License
 
         public override string ToString()
         {
-            string ret = Hash() + VALSEPARATOR + es.GetType().ToString();
-            return ret;
+            return Hash() + VALSEPARATOR + es.GetType().ToString();
         }
 
     }

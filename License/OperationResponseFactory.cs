@@ -37,23 +37,20 @@ namespace License {
             string state;
             CheckResponse _checkResponse;
             ActivationResponse _activatedResponse;
-            ReturnResponse _returnResponse;
             FindResponse _findResponse;
-            LockResponse _lockResponse;
 
-            string syncContent = txt;
             // Replies are semicolon-separated sections of colon-separated fields; the first field
             // of the first section selects the response kind.
-            content = syncContent.Split(';');
-            fields = content[0].Split(':');
+            content = txt.Split(OperationResponse.RESPSEPARATOR);
+            fields = content[0].Split(OperationResponse.VALSEPARATOR);
             if (fields[0].Equals(CheckResponse.Hash())) {
-                stateparts = content[1].Split(':');
+                stateparts = content[1].Split(OperationResponse.VALSEPARATOR);
                 // A check reply needs a second section whose second field holds the state name.
                 state = stateparts[1];
                 _checkResponse = new CheckResponse();
                 _checkResponse._state = encodeState(state);
                 // The activation date, when sent, is the third section: "AD:" and a timestamp.
-                if (content.Length > 2 && content[2].StartsWith(CheckResponse.ActivationDate() + ':')) {
+                if (content.Length > 2 && content[2].StartsWith(CheckResponse.ActivationDate() + OperationResponse.VALSEPARATOR)) {
                     _checkResponse._firstActivation = new TimeStamp(content[2].Substring(CheckResponse.ActivationDate().Length + 1)).AsDate();
                 }
                 return _checkResponse;
@@ -61,25 +58,24 @@ namespace License {
             if (fields[0].Equals(ActivationResponse.Hash())) {
                 _activatedResponse = new ActivationResponse();
                 if (content.Length > 1) {
-                    string[] contentParts = content[1].Split(':');
+                    string[] contentParts = content[1].Split(OperationResponse.VALSEPARATOR);
                     if (contentParts[0].Equals(ActivationResponse.DateLabel())) {
                         // Drops the date label and its colon so the remainder can be parsed as a
                         // timestamp.
-                        content[1] = content[1].Replace(ActivationResponse.DateLabel() + ':', "");
+                        content[1] = content[1].Replace(ActivationResponse.DateLabel() + OperationResponse.VALSEPARATOR, "");
                         _activatedResponse.FirstActivation = new TimeStamp(content[1]).AsDate();
                     }
                 }
                 return _activatedResponse;
             }
             if (fields[0].Equals(ReturnResponse.Hash())) {
-                _returnResponse = new ReturnResponse();
-                return _returnResponse;
+                return new ReturnResponse();
             }
             if (fields[0].Equals(FindResponse.Hash())) {
                 _findResponse = new FindResponse();
                 if (content.Length > 1 && !UI_String.IsEmpty(content[1])) {
                     // Each colon-separated entry in the second section is added as a found code.
-                    string[] contentList = content[1].Split(':');
+                    string[] contentList = content[1].Split(OperationResponse.VALSEPARATOR);
                     foreach (string s in contentList) {
                         _findResponse.Codes.Add(s);
                     }
@@ -87,8 +83,7 @@ namespace License {
                 return _findResponse;
             }
             if (fields[0].Equals(LockResponse.Hash())) {
-                _lockResponse = new LockResponse();
-                return _lockResponse;
+                return new LockResponse();
             }
 
             // Unrecognised reply kinds map to NullResponse instead of throwing.
