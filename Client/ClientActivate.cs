@@ -53,8 +53,8 @@ namespace Client
 				TimeLicComponent secondPart = ce.GetTime();
 				if(secondPart is TimeBoxedLic)
 				{
-					TimeBoxedLic cast = secondPart as TimeBoxedLic;
-					if(chr._firstActivation+cast.getLicensePeriod()<DateTime.Now)
+					TimeBoxedLic timeLic = secondPart as TimeBoxedLic;
+					if(chr._firstActivation+timeLic.getLicensePeriod()<DateTime.Now)
 					{
 						r.es=new LicenseExpiredError();
 						return r;
@@ -70,8 +70,8 @@ namespace Client
 					return r;
 				} catch (SocketException se){
 					
-					switch(se.ErrorCode){
-					case 10061:
+					switch(se.SocketErrorCode){
+					case SocketError.ConnectionRefused:
 						throw(new ConectionError());
 					}
 					

@@ -27,11 +27,11 @@ namespace Client
 				return askForState(cr);
 			} catch(SocketException se) {
 				CheckResponse r = new CheckResponse();
-				switch(se.ErrorCode){
-				case 10061:
+				switch(se.SocketErrorCode){
+				case SocketError.ConnectionRefused:
 					r.es=new ConectionError();
 					break;
-				case 10060:
+				case SocketError.TimedOut:
 					r.es=new ConectionTimeOutError();
 					break;
 				default:

@@ -37,7 +37,7 @@ namespace Client
 					LockResponse res = lockTheCode (ar);
 					return res;
 				} catch (SocketException e){
-					if (e.ErrorCode == 10061) {
+					if (e.SocketErrorCode == SocketError.ConnectionRefused) {
 						throw (new ConectionError ());
 					}
 				} catch (ActivationError ea) {
@@ -45,9 +45,9 @@ namespace Client
 				}
 				return new LockResponse();
 			} else {
-				LockResponse ar = new LockResponse ();
-				ar.es = new ReturnNotActiveCode ();
-				return ar;
+				LockResponse lr = new LockResponse ();
+				lr.es = new ReturnNotActiveCode ();
+				return lr;
 			}
 		}
 

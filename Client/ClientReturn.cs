@@ -25,19 +25,19 @@ namespace Client
 			ClientCheck cc = new ClientCheck ();
 			CheckResponse chr = cc.Run (cr);
 			if (chr.es != null) {
-				ReturnResponse lr = new ReturnResponse();
-				lr.es=chr.es;
-				return lr;
+				ReturnResponse res = new ReturnResponse();
+				res.es=chr.es;
+				return res;
 			}
 			
 			if (chr._state == DBStates.Activated || chr._state == DBStates.Updated) {
 				try {
 					connect ();
-					ReturnRequest ar = new ReturnRequest (cr.code.ToString (), cr.PC);
-					ReturnResponse res =returnTheCode(ar);
+					ReturnRequest rr = new ReturnRequest (cr.code.ToString (), cr.PC);
+					ReturnResponse res =returnTheCode(rr);
 					return res;
 				} catch (SocketException e){
-					if (e.ErrorCode == 10061) {
+					if (e.SocketErrorCode == SocketError.ConnectionRefused) {
 						throw (new ConectionError ());
 					}
 				} catch (ActivationError ea) {
@@ -45,9 +45,9 @@ namespace Client
 				}
 				return new ReturnResponse();
 			} else {
-				ReturnResponse ar = new ReturnResponse ();
-				ar.es = new ReturnNotActiveCode ();
-				return ar;
+				ReturnResponse res = new ReturnResponse ();
+				res.es = new ReturnNotActiveCode ();
+				return res;
 			}
 		}
 
