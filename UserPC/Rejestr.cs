@@ -45,10 +45,7 @@ namespace UserPC
         /// A missing value reads as null and joins as empty, so the first append stores val alone.
         /// </summary>
         public static void Append(String path, String key, String val) {
-            String str1 = Read(path, key);
-
-            String str2 = str1 + val;
-            Save(path, key, str2);
+            Save(path, key, Read(path, key) + val);
             
 
         }
