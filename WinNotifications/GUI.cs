@@ -95,7 +95,6 @@ namespace WinNotifications
         private void MainMenuOnClickShow(object sender, EventArgs e)
         {
             ShowWindow();
-            return;
         }
 
         private void HideWindow()
@@ -110,7 +109,6 @@ namespace WinNotifications
             WindowState = FormWindowState.Normal;
             Opacity = 1;
             ShowInTaskbar = true;
-            return;
         }
 
         private void MainMenuOnClickClose(object sender, EventArgs e)

@@ -19,15 +19,13 @@ namespace WinNotifications
             AppDomain.CurrentDomain.AssemblyResolve += Library_AssemblyResolve;
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            GUI GUIListener = new GUI();
             // Run the application
-            Application.Run(GUIListener);
+            Application.Run(new GUI());
         }
 
         private static Assembly Library_AssemblyResolve(Object sender, ResolveEventArgs args)
         {
-            string domainname = args.Name;
-            string[] components = domainname.Split(",".ToCharArray());
+            string[] components = args.Name.Split(",".ToCharArray());
             // The name arrives as "Library, Version=..., Culture=...". The first field is the
             // simple name.
             string libName = components[0];
@@ -38,7 +36,6 @@ namespace WinNotifications
             string folder = "WinNotifications.";
 
             Assembly assembly = Assembly.GetExecutingAssembly();
-            assembly.GetManifestResourceNames();
 
             switch (libName)
             {

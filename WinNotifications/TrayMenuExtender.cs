@@ -13,7 +13,7 @@ namespace WinNotifications
         {
             menu.addDisableThis();
             menu.AddDisableAll();
-            menu.PinThis();
+            menu.AddPinThis();
         }
 
         private static void addDisableThis(this ContextMenuStrip menu)
@@ -34,7 +34,7 @@ namespace WinNotifications
 
         private static string PIN_NAME = "iPin";
 
-        private static void PinThis(this ContextMenuStrip menu)
+        private static void AddPinThis(this ContextMenuStrip menu)
         {
             ToolStripItem i = new ToolStripMenuItem();
             i.Name = PIN_NAME;
